@@ -1569,7 +1569,7 @@ namespace Game42
             Refresh();
             ShowKeys (false, -1, -1);
             _data.totalJetton = ot_CmpPlayer.finalJetton;
-            _data.totalJetton = ot_CmpPlayer.allPacketJetton;
+            _data.allPacketJetton = ot_CmpPlayer.allPacketJetton;
         }
 
         /// <param name="cmpPlayer"> 比牌数据 </param>
@@ -1582,7 +1582,7 @@ namespace Game42
             Refresh();
             ShowKeys (false, -1, -1);
             _data.totalJetton = cmpPlayer.finalJetton;
-            _data.totalJetton = cmpPlayer.allPacketJetton;
+            _data.allPacketJetton = cmpPlayer.allPacketJetton;
         }
 
         internal void NotifyJetton(bool oty)

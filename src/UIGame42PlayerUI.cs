@@ -85,7 +85,7 @@ namespace Game42
             _chipsWinTxtTwSeq = null;
         }
 
-        internal void HideFlyChips()
+        internal void HideChips()
         {
             for (int i = 0; i < m_FlyChips.Length; ++i)
             {
@@ -143,7 +143,7 @@ namespace Game42
 
         private void HandleHeadBtnClick()
         {
-            LMMonoSingleton<SoundManager>.GetInstance().cbo(LMMonoSingleton<Game42LocManager>.GetInstance().hec(br.CLICK));
+            LMMonoSingleton<SoundManager>.GetInstance().PlaySound(LMMonoSingleton<Game42LocManager>.GetInstance().GetSound(Game42SoundType.CLICK));
             if (onHeadBtnClick != null)
             {
                 onHeadBtnClick.Invoke();
@@ -157,14 +157,14 @@ namespace Game42
 
         private void HandleNoSeatBtnClick()
         {
-            LMMonoSingleton<SoundManager>.GetInstance().cbo(LMMonoSingleton<Game42LocManager>.GetInstance().hec(br.CLICK));
+            LMMonoSingleton<SoundManager>.GetInstance().PlaySound(LMMonoSingleton<Game42LocManager>.GetInstance().GetSound(Game42SoundType.CLICK));
             if (onNoSeatBtnClick != null)
             {
                 onNoSeatBtnClick.Invoke();
             }
         }
 
-        internal void SetNickname(string txt)
+        internal void SetName(string txt)
         {
             if (m_NicknameTxt != null)
             {
@@ -172,7 +172,7 @@ namespace Game42
             }
         }
 
-        internal void ShowWillStandup(bool isShow)
+        internal void Standby(bool isShow)
         {
             if (m_WillStandupRoot != null)
             {
@@ -180,7 +180,7 @@ namespace Game42
             }
         }
 
-        internal void SetChips(long chips)
+        internal void SetJetton(long chips)
         {
             if (m_ChipsTxt != null)
             {
@@ -192,7 +192,7 @@ namespace Game42
         /// Counts the chip text from whatever it currently shows up to newChips; isAni is not read,
         /// so this always animates.
         /// </summary>
-        internal void JumpChips(long newChips, bool isAni)
+        internal void SetPlayerJettonChange(long newChips, bool isAni)
         {
             if (m_ChipsTxt != null)
             {
@@ -207,7 +207,7 @@ namespace Game42
                 // if parsing fails, oldChips stays 0 and the count starts from zero.
                 long.TryParse(m_ChipsTxt.text.Replace(",", string.Empty), out oldChips);
                 // The final formatted write on completion replaces the tweened digits with the
-                // same formatting SetChips uses.
+                // same formatting SetJetton uses.
                 _chipsTxtJumpTw = oi.hen(m_ChipsTxt, oldChips, newChips, true).OnComplete(() =>
                 {
                     _chipsTxtJumpTw = null;
@@ -220,7 +220,7 @@ namespace Game42
         /// The scale is reset before activating, so a pulse killed mid-way never leaves the marker
         /// enlarged.
         /// </summary>
-        internal void ShowPass(bool isShow)
+        internal void SetIsPlaying(bool isShow)
         {
             if (m_PassRoot != null)
             {
@@ -247,7 +247,7 @@ namespace Game42
         /// texts and win tip in their end states and clear the stored references. The pass tween is
         /// only killed, so its scale can be left mid-pulse.
         /// </summary>
-        internal void ResetAnimations()
+        internal void StopCountdown()
         {
             if (_chipsTxtJumpTw != null)
             {
@@ -280,7 +280,7 @@ namespace Game42
         }
 
         /// <summary>
-        /// Same behaviour as JumpChips: the tween restarts from the parsed on-screen value and
+        /// Same behaviour as SetPlayerJettonChange: the tween restarts from the parsed on-screen value and
         /// isAni is ignored.
         /// </summary>
         internal void AnimateChips(long newChips, bool isAni)
@@ -301,7 +301,7 @@ namespace Game42
             }
         }
 
-        internal void SetHeadColor(Color col)
+        internal void SetTimerColor(Color col)
         {
             if (m_HeadImg != null)
             {
@@ -345,7 +345,7 @@ namespace Game42
         }
 
         /// <summary>
-        /// Identical to ResetAnimations: completes the chip and win tweens, kills the pass pulse,
+        /// Identical to StopCountdown: completes the chip and win tweens, kills the pass pulse,
         /// hides fly chips and stops the explosion.
         /// </summary>
         internal void StopAllAnimations()
@@ -388,7 +388,7 @@ namespace Game42
             }
         }
 
-        internal void ShowDRoot(bool isShow)
+        internal void IsD(bool isShow)
         {
             if (m_DRoot != null)
             {
@@ -409,7 +409,7 @@ namespace Game42
             }
         }
 
-        internal void ShowWillLobby(bool isShow)
+        internal void Lobby(bool isShow)
         {
             if (m_WillLobbyRoot != null)
             {
@@ -417,7 +417,7 @@ namespace Game42
             }
         }
 
-        internal void ShowWait(bool isShow)
+        internal void ShowWaiting(bool isShow)
         {
             if (m_WaitRoot != null)
             {
@@ -437,7 +437,7 @@ namespace Game42
         /// The own seat hides the nickname and moves the chips up from y -92 to -69 into the space
         /// it leaves; x stays at 6.
         /// </summary>
-        internal void SetMySeatLayout(bool isMySeat)
+        internal void IsMySeat(bool isMySeat)
         {
             if (m_NicknameTxt != null)
             {
@@ -453,7 +453,7 @@ namespace Game42
         /// Each fly chip needs a UISpriteAnimation component, or GetComponent returns null and the
         /// call throws.
         /// </summary>
-        internal void PlayFlyChips()
+        internal void ShowFlyChips()
         {
             for (int i = 0; i < m_FlyChips.Length; ++i)
             {
@@ -476,7 +476,7 @@ namespace Game42
         /// children, index 0 on the left and 1 on the right; otherwise GetComponent or GetChild
         /// fails.
         /// </summary>
-        internal void ShowWinTip(bool isShow)
+        internal void Jetton(bool isShow)
         {
             if (m_WinTipRoot != null)
             {
@@ -540,7 +540,7 @@ namespace Game42
             }
         }
 
-        internal Transform GetTransform()
+        internal Transform GetChipsTrans()
         {
             return transform;
         }
@@ -549,7 +549,7 @@ namespace Game42
         /// Non-negative amounts get a "+" and the gold colour; negative amounts use the grey colour
         /// and carry their own sign from the formatter. Zero counts as a win.
         /// </summary>
-        internal void ShowChipsWin(long chips)
+        internal void ShowWin(long chips)
         {
             if (_chipsWinTxtTwSeq != null)
             {
@@ -582,7 +582,7 @@ namespace Game42
         }
 
         /// <summary>
-        /// Same as ShowChipsWin: same sign, colours and 2.5 s float.
+        /// Same as ShowWin: same sign, colours and 2.5 s float.
         /// </summary>
         internal void PlayChipsWin(long chips)
         {
@@ -612,7 +612,7 @@ namespace Game42
         }
 
         /// <summary>
-        /// Same as ShowWinTip, with the same child-layout requirement and the same roughly 2.1 s
+        /// Same as Jetton, with the same child-layout requirement and the same roughly 2.1 s
         /// timeline.
         /// </summary>
         internal void SetWinTip(bool isShow)
@@ -669,7 +669,7 @@ namespace Game42
         /// <summary>
         /// realIndex is zero-based and the label shows it one-based, so index 0 reads "1".
         /// </summary>
-        internal void SetSeatNum(int realIndex)
+        internal void SetSeatIndex(int realIndex)
         {
             if (m_SeatNumTxt != null)
             {
@@ -680,7 +680,7 @@ namespace Game42
         /// <summary>
         /// The seated and empty-seat roots are always toggled opposite to each other.
         /// </summary>
-        internal void ShowSitdown(bool isShow)
+        internal void Open(bool isShow)
         {
             if (m_SitdownRoot != null)
             {
@@ -692,7 +692,7 @@ namespace Game42
             }
         }
 
-        internal void PlayHeadExplosion()
+        internal void Pinch()
         {
             if (m_HeadExplosion != null)
             {
@@ -711,7 +711,7 @@ namespace Game42
 
         /// <summary>
         /// The button is disabled before the request so repeated taps do not send it again;
-        /// ShowRobot or SetRobot for the own seat turns it back on.
+        /// Auto or SetRobot for the own seat turns it back on.
         /// </summary>
         private void HandleRobotCancelBtnClick()
         {
@@ -719,7 +719,7 @@ namespace Game42
             {
                 m_RobortCancelBtn.enabled = false;
             }
-            UIGame42Root.gyu().hal();
+            UIGame42Root.Instance.hal();
         }
 
         /// <summary>
@@ -760,7 +760,7 @@ namespace Game42
             }
         }
 
-        internal void HideHeadExplosion()
+        internal void Inverse()
         {
             if (m_HeadExplosion != null)
             {
@@ -778,7 +778,7 @@ namespace Game42
         }
 
         /// <summary>
-        /// Same as ShowPass: the scale is reset, the marker is toggled, and showing it restarts the
+        /// Same as SetIsPlaying: the scale is reset, the marker is toggled, and showing it restarts the
         /// single 0.4 s pulse.
         /// </summary>
         internal void SetPass(bool isShow)
@@ -813,7 +813,7 @@ namespace Game42
         /// Only the own seat gets the player overlay and a working cancel button; other seats show
         /// just the watch overlay and never the player one.
         /// </summary>
-        internal void ShowRobot(bool isShow, bool isMySeat)
+        internal void Auto(bool isShow, bool isMySeat)
         {
             if (isMySeat)
             {
@@ -869,7 +869,7 @@ namespace Game42
         }
 
         /// <summary>
-        /// Same as ShowRobot.
+        /// Same as Auto.
         /// </summary>
         internal void SetRobot(bool isShow, bool isMySeat)
         {
@@ -923,7 +923,7 @@ namespace Game42
         }
 
         /// <summary>
-        /// Same as SetMySeatLayout: isShow means the own seat.
+        /// Same as IsMySeat: isShow means the own seat.
         /// </summary>
         internal void ApplyMySeatLayout(bool isShow)
         {
