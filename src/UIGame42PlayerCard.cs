@@ -184,7 +184,7 @@ namespace Game42
 
         internal void SetShine(int index, Sprite sp)
         {
-            UIGame42Card card = GetTargetCard (index);
+            UIGame42Card card = ShownCard (index);
             if (card != null)
             {
                 card.ShowShine (sp);
@@ -193,7 +193,7 @@ namespace Game42
 
         internal void HideShine(int index)
         {
-            UIGame42Card card = GetTargetCard (index);
+            UIGame42Card card = ShownCard (index);
             if (card != null)
             {
                 card.HideShine ();
@@ -203,7 +203,7 @@ namespace Game42
         /// <summary> Redraws the card after its shine changed. </summary>
         internal void UpdateShine(int index)
         {
-            if (GetTargetCard (index) != null)
+            if (ShownCard (index) != null)
             {
                 DrawFace (index);
             }
@@ -246,6 +246,12 @@ namespace Game42
         #endregion
 
         #region Methods.Private
+        /// <summary> The card at that index among the cards shown; the shine of the others is left alone. </summary>
+        private UIGame42Card ShownCard(int index)
+        {
+            return index >= 0 && index < _count ? m_Cards[index] : null;
+        }
+
         private void DrawFace(int index)
         {
             bool show = _isFaceUp && index < _cards.Length;
