@@ -1,3 +1,4 @@
+using System.Linq;
 using Game42.Example;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -102,7 +103,7 @@ namespace Game42.Tests
             UIGame42Card card = Views (Scene.CardH)[0];
             Assert.True (card.gameObject.activeSelf);
             Assert.InRange (card.transform.position.y, 1f, 299f);
-            Assert.Equal (string.Empty, SeatScene.Cards (Scene.CardV).Replace ("#", string.Empty).Trim ());
+            Assert.Equal ("#", SeatScene.Cards (Scene.CardV));
 
             Scene.Run (0.1f);
             Assert.Equal (Vector3.zero, card.transform.localPosition);
@@ -118,7 +119,7 @@ namespace Game42.Tests
         {
             Sit (true);
             Seat.DrawCards (new[] { 1, 2 });
-            Image[] shines = { Get<Image> (Views (Scene.CardH)[0], "m_ShineImg"), Get<Image> (Views (Scene.CardH)[1], "m_ShineImg"), Get<Image> (Views (Scene.CardH)[2], "m_ShineImg") };
+            Image[] shines = Views (Scene.CardH).Select (card => Get<Image> (card, "m_ShineImg")).ToArray ();
             Seat.StartCoroutine (Seat.PlayShine (new[] { 1, 2 }));
             Scene.Run (SeatScene.Frame);
             Assert.Equal ("Shine/0", shines[0].sprite.name);
