@@ -15,11 +15,6 @@ namespace UnityEngine
 
         public Transform parent { get; private set; }
 
-        public int childCount
-        {
-            get { return _children.Count; }
-        }
-
         public Vector3 lossyScale
         {
             get { return parent == null ? localScale : Vector3.Scale (parent.lossyScale, localScale); }
