@@ -1566,10 +1566,10 @@ namespace Game42
             _data.charId = ot_CmpPlayer.CharId;
             _data.playerid = ot_CmpPlayer.playerid;
             _data.playerNickName = ot_CmpPlayer.nickName;
-            Refresh();
-            ShowKeys (false, -1, -1);
             _data.totalJetton = ot_CmpPlayer.finalJetton;
             _data.allPacketJetton = ot_CmpPlayer.allPacketJetton;
+            Refresh();
+            ShowKeys (false, -1, -1);
         }
 
         /// <param name="cmpPlayer"> 比牌数据 </param>
@@ -1579,10 +1579,10 @@ namespace Game42
             _data.charId = cmpPlayer.CharId;
             _data.playerid = cmpPlayer.playerid;
             _data.playerNickName = cmpPlayer.nickName;
-            Refresh();
-            ShowKeys (false, -1, -1);
             _data.totalJetton = cmpPlayer.finalJetton;
             _data.allPacketJetton = cmpPlayer.allPacketJetton;
+            Refresh();
+            ShowKeys (false, -1, -1);
         }
 
         internal void NotifyJetton(bool oty)

@@ -109,7 +109,7 @@ namespace Game42
             }
 
             // Clamp so the fill never exceeds 1; e.g. curCD 12, lim 10 shows a full ring and the
-            // number 11.
+            // number 10.
             curCD = curCD > lim ? lim : curCD;
 
             if (m_CountdownRootGo != null)
@@ -124,8 +124,8 @@ namespace Game42
             }
 
             // Round up for display so the last partial second still reads 1; e.g. curCD 0.3 shows
-            // 1 and 2.7 shows 3.
-            int showNum = (int)(curCD) + 1;
+            // 1, 2.7 shows 3 and 3 shows 3.
+            int showNum = (int)System.Math.Ceiling(curCD);
             if (m_CountdownTxt != null)
             {
                 m_CountdownTxt.grd(showNum);
@@ -311,7 +311,7 @@ namespace Game42
 
         /// <summary>
         /// Same rules as SetCountdown: non-positive input hides the root, curCD is clamped to lim,
-        /// and the shown number is the truncated seconds plus one.
+        /// and the shown number is the seconds rounded up.
         /// </summary>
         internal void UpdateCountdown(float curCD, float lim)
         {
@@ -337,7 +337,7 @@ namespace Game42
                 m_CountdownImg.fillAmount = fillAmount;
             }
 
-            int showNum = (int)(curCD) + 1;
+            int showNum = (int)System.Math.Ceiling(curCD);
             if (m_CountdownTxt != null)
             {
                 m_CountdownTxt.grd(showNum);

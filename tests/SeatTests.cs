@@ -69,11 +69,13 @@ namespace Game42.Tests
         {
             Sit (false);
             Seat.SetCmpPlayer (new CmpPlayer { CharId = 1, playerid = "p1", nickName = "Budi", finalJetton = 6500, allPacketJetton = 9000 });
+            Assert.Equal ("6,500", Text (Scene.UiH, "m_ChipsTxt"));
             Click (Scene.UiH, "m_HeadBtn");
             Assert.Equal ("6,500", Text (Scene.Profile, "m_ChipsTxt"));
             Assert.Equal ("9,000", Text (Scene.Profile, "m_AllPacketTxt"));
 
             Seat.SetMonopoly (new CmpPlayer { CharId = 1, playerid = "p1", nickName = "Budi", finalJetton = 100, allPacketJetton = 200 });
+            Assert.Equal ("100", Text (Scene.UiV, "m_ChipsTxt"));
             Click (Scene.UiV, "m_HeadBtn");
             Assert.Equal ("100", Text (Scene.Profile, "m_ChipsTxt"));
             Assert.Equal ("200", Text (Scene.Profile, "m_AllPacketTxt"));

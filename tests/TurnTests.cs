@@ -41,7 +41,7 @@ namespace Game42.Tests
             Seat.StartTimer (12000, 10000);
             Scene.Run (SeatScene.Frame);
             Assert.Equal (1f, Get<Image> (Scene.UiH, "m_CountdownImg").fillAmount);
-            Assert.Equal ("11", SeatScene.Number (Scene.UiH));
+            Assert.Equal ("10", SeatScene.Number (Scene.UiH));
 
             Seat.StartTimer (2000, 10000);
             Scene.Run (SeatScene.Frame);
