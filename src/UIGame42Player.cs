@@ -553,60 +553,60 @@ namespace Game42
             return trans;
         }
 
-        internal void UpdateNotHaveDice (int[] otp)
+        internal void UpdateNotHaveDice (int[] notHaveDice)
         {
             if (this.m_LackScpH != null)
             {
-                this.m_LackScpH.Set (otp);
+                this.m_LackScpH.Set (notHaveDice);
             }
 
             if (this.m_LackScpV != null)
             {
-                this.m_LackScpV.Set (otp);
+                this.m_LackScpV.Set (notHaveDice);
             }
-            _data.notHaveDice = otp;
+            _data.notHaveDice = notHaveDice;
         }
 
-        internal void SetNotHaveDice (int[] otz)
+        internal void SetNotHaveDice (int[] notHaveDice)
         {
             if (this.m_LackScpH != null)
             {
-                this.m_LackScpH.Set (otz);
+                this.m_LackScpH.Set (notHaveDice);
             }
 
             if (this.m_LackScpV != null)
             {
-                this.m_LackScpV.Set (otz);
+                this.m_LackScpV.Set (notHaveDice);
             }
 
-            _data.notHaveDice = otz;
+            _data.notHaveDice = notHaveDice;
         }
 
-        /// <param name="a"> true : 播放 | false : 隐藏 </param>
-        internal void PlayTalk (bool a, string b)
+        /// <param name="show"> true : 播放 | false : 隐藏 </param>
+        internal void PlayTalk (bool show, string text)
         {
             if(this.m_TalkScpH != null)
             {
-                m_TalkScpH.Set(a, b, UIGame42ResHelper.Instance.TalkClips);
+                m_TalkScpH.Set(show, text, UIGame42ResHelper.Instance.TalkClips);
             }
 
             if(this.m_TalkScpV != null)
             {
-                m_TalkScpV.Set(a, b, UIGame42ResHelper.Instance.TalkClips);
+                m_TalkScpV.Set(show, text, UIGame42ResHelper.Instance.TalkClips);
             }
         }
 
-        /// <param name="a"> true : 播放 | false : 隐藏 </param>
-        internal void ShowTalk (bool a, string b)
+        /// <param name="show"> true : 播放 | false : 隐藏 </param>
+        internal void ShowTalk (bool show, string text)
         {
             if(this.m_TalkScpH != null)
             {
-                m_TalkScpH.Set(a, b, UIGame42ResHelper.Instance.TalkClips);
+                m_TalkScpH.Set(show, text, UIGame42ResHelper.Instance.TalkClips);
             }
 
             if(this.m_TalkScpV != null)
             {
-                m_TalkScpV.Set(a, b, UIGame42ResHelper.Instance.TalkClips);
+                m_TalkScpV.Set(show, text, UIGame42ResHelper.Instance.TalkClips);
             }
         }
 
@@ -614,15 +614,15 @@ namespace Game42
         /// A null seat status is ignored. A member without a usable icon leaves the head icon at 0,
         /// since int.TryParse writes 0 when it fails.
         /// </summary>
-        internal void SetPlayer (ChairStatus otscd, ClientProto.RoomMember otsc, bool otscp)
+        internal void SetPlayer (ChairStatus chairStatus, ClientProto.RoomMember roomMember, bool isMy)
         {
-            if (otscd == null) return;
-            this._data = otscd;
-            this._isMySeat = otscp;
+            if (chairStatus == null) return;
+            this._data = chairStatus;
+            this._isMySeat = isMy;
             this._isRobot = false;
-            if (otsc != null)
+            if (roomMember != null)
             {
-                int.TryParse (otsc.icon, out _headIcon);
+                int.TryParse (roomMember.icon, out _headIcon);
             }
             Refresh();
         }
@@ -1229,7 +1229,7 @@ namespace Game42
             }
         }
 
-        internal void DrawCardsOnFirstRound(int[] otu)
+        internal void DrawCardsOnFirstRound(int[] cards)
         {
             if (IsSelf == true)
             {
@@ -1246,17 +1246,17 @@ namespace Game42
             {
                 if (this.m_CardScpH != null)
                 {
-                    this.m_CardScpH.ShowModle (otu);
+                    this.m_CardScpH.ShowModle (cards);
                 }
                 if (this.m_CardScpV != null)
                 {
-                    this.m_CardScpV.ShowModle (otu);
+                    this.m_CardScpV.ShowModle (cards);
                 }
             }
         }
 
         /// <summary> 显示卡牌 </summary>
-        internal void ShowCards(int[] otm)
+        internal void ShowCards(int[] cards)
         {
             if (IsSelf == true)
             {
@@ -1273,11 +1273,11 @@ namespace Game42
             {
                 if (this.m_CardScpH != null)
                 {
-                    this.m_CardScpH.ShowModle (otm);
+                    this.m_CardScpH.ShowModle (cards);
                 }
                 if (this.m_CardScpV != null)
                 {
-                    this.m_CardScpV.ShowModle (otm);
+                    this.m_CardScpV.ShowModle (cards);
                 }
             }
         }
@@ -1285,9 +1285,9 @@ namespace Game42
         /// <summary>
         /// Unlike most methods here, the chosen layout is not null-checked.
         /// </summary>
-        internal void ChangeActionState(UIWhirlScp.Kind a)
+        internal void ChangeActionState(UIWhirlScp.Kind kind)
         {
-            if (a == UIWhirlScp.Kind.Horizontal)
+            if (kind == UIWhirlScp.Kind.Horizontal)
             {
                 m_CardScpH.Action();
             }
@@ -1297,9 +1297,9 @@ namespace Game42
             }
         }
 
-        internal void ClearCard(UIWhirlScp.Kind a)
+        internal void ClearCard(UIWhirlScp.Kind kind)
         {
-            if (a == UIWhirlScp.Kind.Horizontal)
+            if (kind == UIWhirlScp.Kind.Horizontal)
             {
                 m_CardScpH.Action();
             }
@@ -1457,9 +1457,9 @@ namespace Game42
             ShowKeys ();
         }
 
-        internal void DrawCardsOnSecondRound(int[] otg)
+        internal void DrawCardsOnSecondRound(int[] cardLst)
         {
-            SetKeyCount (otg);
+            SetKeyCount (cardLst);
             ShowKeys ();
         }
 
@@ -1467,12 +1467,12 @@ namespace Game42
         /// Removes the first matching value from the display list and holeCards, and removes the
         /// same index from both layouts. A card that is not present changes nothing.
         /// </summary>
-        internal void DrawCardFromLstByIndex ( int ote )
+        internal void DrawCardFromLstByIndex ( int card )
         {
-            int index = this._cardDisplayLst.FindIndex (a => a == ote);
+            int index = this._cardDisplayLst.FindIndex (a => a == card);
             if (index != -1)
             {
-                this._cardDisplayLst.Remove (ote);
+                this._cardDisplayLst.Remove (card);
                 _data.holeCards = this._cardDisplayLst.ToArray ();
                 if (this.m_CardScpH != null)
                 {
@@ -1488,12 +1488,12 @@ namespace Game42
         /// <summary>
         /// Same as DrawCardFromLstByIndex.
         /// </summary>
-        internal void RemoveCard ( int ote )
+        internal void RemoveCard ( int card )
         {
-            int index = this._cardDisplayLst.FindIndex (a => a == ote);
+            int index = this._cardDisplayLst.FindIndex (a => a == card);
             if (index != -1)
             {
-                this._cardDisplayLst.Remove (ote);
+                this._cardDisplayLst.Remove (card);
                 _data.holeCards = this._cardDisplayLst.ToArray ();
                 if (this.m_CardScpH != null)
                 {
@@ -1546,28 +1546,28 @@ namespace Game42
             }
         }
 
-        internal void NotifyHaveACard(bool a)
+        internal void NotifyHaveACard(bool isD)
         {
-            _isD = a;
+            _isD = isD;
             if (this.m_UIScpH != null)
             {
-                this.m_UIScpH.IsD(a);
+                this.m_UIScpH.IsD(isD);
             }
             if (this.m_UIScpV != null)
             {
-                this.m_UIScpV.IsD(a);
+                this.m_UIScpV.IsD(isD);
             }
         }
 
-        /// <param name="ot_CmpPlayer"> 比牌数据 </param>
-        internal void SetMonopoly(CmpPlayer ot_CmpPlayer)
+        /// <param name="cmpPlayer"> 比牌数据 </param>
+        internal void SetMonopoly(CmpPlayer cmpPlayer)
         {
-            if (ot_CmpPlayer == null) return;
-            _data.charId = ot_CmpPlayer.CharId;
-            _data.playerid = ot_CmpPlayer.playerid;
-            _data.playerNickName = ot_CmpPlayer.nickName;
-            _data.totalJetton = ot_CmpPlayer.finalJetton;
-            _data.allPacketJetton = ot_CmpPlayer.allPacketJetton;
+            if (cmpPlayer == null) return;
+            _data.charId = cmpPlayer.CharId;
+            _data.playerid = cmpPlayer.playerid;
+            _data.playerNickName = cmpPlayer.nickName;
+            _data.totalJetton = cmpPlayer.finalJetton;
+            _data.allPacketJetton = cmpPlayer.allPacketJetton;
             Refresh();
             ShowKeys (false, -1, -1);
         }
@@ -1585,15 +1585,15 @@ namespace Game42
             ShowKeys (false, -1, -1);
         }
 
-        internal void NotifyJetton(bool oty)
+        internal void NotifyJetton(bool show)
         {
             if (this.m_UIScpH != null)
             {
-                this.m_UIScpH.Jetton(oty);
+                this.m_UIScpH.Jetton(show);
             }
             if (this.m_UIScpV != null)
             {
-                this.m_UIScpV.Jetton(oty);
+                this.m_UIScpV.Jetton(show);
             }
         }
 
@@ -1854,10 +1854,10 @@ namespace Game42
         /// to copy the array in its new order, because an equal set would otherwise keep the old
         /// order.
         /// </summary>
-        private void SetLayout(int[] a)
+        private void SetLayout(int[] cards)
         {
             _cardDisplayLst.Clear();
-            SetKeyCount(a);
+            SetKeyCount(cards);
             ShowKeys();
 
             if (this.m_CardScpH != null)
@@ -1916,23 +1916,23 @@ namespace Game42
         /// not already present. When the same set arrives in a new order, the current order is
         /// kept, so a layout the player dragged into place is not undone by a refresh.
         /// </summary>
-        private void CardList(int[] a)
+        private void CardList(int[] cards)
         {
             // An incoming null array throws here, so holeCards must be non-null whenever ShowKeys
             // reaches this call.
-            if (a.Length != this._cardDisplayLst.Count)
+            if (cards.Length != this._cardDisplayLst.Count)
             {
                 this._cardDisplayLst.Clear ();
-                this._cardDisplayLst.AddRange (a);
+                this._cardDisplayLst.AddRange (cards);
             }
             else
             {
-                for(int i=0; i<a.Length; i++)
+                for(int i=0; i<cards.Length; i++)
                 {
-                    if (!this._cardDisplayLst.Contains (a[i]))
+                    if (!this._cardDisplayLst.Contains (cards[i]))
                     {
                         this._cardDisplayLst.Clear ();
-                        this._cardDisplayLst.AddRange (a);
+                        this._cardDisplayLst.AddRange (cards);
                         break;
                     }
                 }
@@ -1943,13 +1943,13 @@ namespace Game42
         /// A null array leaves cardCount unchanged but still stores null as holeCards. ShowKeys
         /// then throws in CardList for the seat's own hand.
         /// </summary>
-        private void SetKeyCount(int[] otz)
+        private void SetKeyCount(int[] cards)
         {
-            if (otz != null)
+            if (cards != null)
             {
-                this._data.cardCount = otz.Length;
+                this._data.cardCount = cards.Length;
             }
-            this._data.holeCards = otz;
+            this._data.holeCards = cards;
         }
 
         /// <summary>
