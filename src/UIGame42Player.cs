@@ -399,25 +399,25 @@ namespace Game42
         /// </summary>
         internal UIGame42Card[] GetTargetCard (int card)
         {
-            var cardIndex = new UIGame42Card[2];
+            var cards = new UIGame42Card[2];
             int index = _isMySeat ? _cardDisplayLst.FindIndex (a => a == card) : 0;
             if (this.m_CardScpH != null)
             {
-                cardIndex[0] = _isMySeat == false ? m_CardScpH.GetLastCard () : index == -1 ? null : this.m_CardScpH.GetTargetCard (index);
+                cards[0] = _isMySeat == false ? m_CardScpH.GetLastCard () : index == -1 ? null : this.m_CardScpH.GetTargetCard (index);
             }
             else
             {
-                cardIndex[0] = null;
+                cards[0] = null;
             }
             if (this.m_CardScpV != null)
             {
-                cardIndex[1] = _isMySeat == false ? m_CardScpV.GetLastCard () : index == -1 ? null : this.m_CardScpV.GetTargetCard (index);
+                cards[1] = _isMySeat == false ? m_CardScpV.GetLastCard () : index == -1 ? null : this.m_CardScpV.GetTargetCard (index);
             }
             else
             {
-                cardIndex[1] = null;
+                cards[1] = null;
             }
-            return cardIndex;
+            return cards;
         }
 
         /// <summary>
@@ -425,25 +425,25 @@ namespace Game42
         /// </summary>
         internal UIGame42Card[] GetTargetCards (int card)
         {
-            var cardIndex = new UIGame42Card[2];
+            var cards = new UIGame42Card[2];
             int index = _isMySeat ? _cardDisplayLst.FindIndex (a => a == card) : 0;
             if (this.m_CardScpH != null)
             {
-                cardIndex[0] = _isMySeat == false ? m_CardScpH.GetLastCard () : index == -1 ? null : this.m_CardScpH.GetTargetCard (index);
+                cards[0] = _isMySeat == false ? m_CardScpH.GetLastCard () : index == -1 ? null : this.m_CardScpH.GetTargetCard (index);
             }
             else
             {
-                cardIndex[0] = null;
+                cards[0] = null;
             }
             if (this.m_CardScpV != null)
             {
-                cardIndex[1] = _isMySeat == false ? m_CardScpV.GetLastCard () : index == -1 ? null : this.m_CardScpV.GetTargetCard (index);
+                cards[1] = _isMySeat == false ? m_CardScpV.GetLastCard () : index == -1 ? null : this.m_CardScpV.GetTargetCard (index);
             }
             else
             {
-                cardIndex[1] = null;
+                cards[1] = null;
             }
-            return cardIndex;
+            return cards;
         }
 
         internal void RotateHideBottom (UIWhirlScp.Kind kind)
@@ -844,16 +844,16 @@ namespace Game42
             _data.totalJetton = allpacket;
         }
 
-        internal void NotifyAllInJetton (bool jetton)
+        internal void NotifyAllInJetton (bool isRobot)
         {
-            _isRobot = jetton;
+            _isRobot = isRobot;
             if (this.m_UIScpH != null)
             {
-                this.m_UIScpH.Auto (jetton, _isMySeat);
+                this.m_UIScpH.Auto (isRobot, _isMySeat);
             }
             if (this.m_UIScpV != null)
             {
-                this.m_UIScpV.Auto (jetton, _isMySeat);
+                this.m_UIScpV.Auto (isRobot, _isMySeat);
             }
         }
 
@@ -1096,16 +1096,16 @@ namespace Game42
             }
         }
 
-        internal void SetKeyModle (bool isMy, int card, int tag)
+        internal void SetKeyModle (bool open, int card, int tag)
         {
             if (!_isMySeat) return;
             if (this.m_CardScpH != null)
             {
-                this.m_CardScpH.DrawCards (isMy, card, tag);
+                this.m_CardScpH.DrawCards (open, card, tag);
             }
             if (this.m_CardScpV != null)
             {
-                this.m_CardScpV.DrawCards (isMy, card, tag);
+                this.m_CardScpV.DrawCards (open, card, tag);
             }
         }
 
@@ -1349,7 +1349,7 @@ namespace Game42
                     this._flychipsSeq.Insert (i * interval, chips[i].rectTransform.DOMove (targets[1].position, duration).SetEase (ease));
                 }
             }
-            this._flychipsSeq.OnComplete (FlyToChipsLackTable);
+            this._flychipsSeq.OnComplete (OnFlyChipsComplete);
             // Returns 1.6 seconds, 0.4 before a single chip's 2-second flight ends. Callers may
             // start the next step before the chips land and before the staggered chips finish.
             return duration - 0.4f;
@@ -1388,7 +1388,7 @@ namespace Game42
                     this._flychipsSeq.Insert (i * interval, chips[i].rectTransform.DOMove (targets[1].position, duration).SetEase (ease));
                 }
             }
-            this._flychipsSeq.OnComplete (FlyToChipsLackTable);
+            this._flychipsSeq.OnComplete (OnFlyChipsComplete);
             return duration - 0.4f;
         }
 
@@ -1506,27 +1506,27 @@ namespace Game42
             }
         }
 
-        internal void NotifyCardDragState (bool jetton)
+        internal void NotifyCardDragState (bool isControllable)
         {
             if (this.m_CardScpH != null)
             {
-                this.m_CardScpH.IsControllable (jetton);
+                this.m_CardScpH.IsControllable (isControllable);
             }
             if (this.m_CardScpV != null)
             {
-                this.m_CardScpV.IsControllable (jetton);
+                this.m_CardScpV.IsControllable (isControllable);
             }
         }
 
-        internal void SetCardControllable (bool jetton)
+        internal void SetCardControllable (bool isControllable)
         {
             if (this.m_CardScpH != null)
             {
-                this.m_CardScpH.IsControllable (jetton);
+                this.m_CardScpH.IsControllable (isControllable);
             }
             if (this.m_CardScpV != null)
             {
-                this.m_CardScpV.IsControllable (jetton);
+                this.m_CardScpV.IsControllable (isControllable);
             }
         }
 
@@ -1957,9 +1957,9 @@ namespace Game42
         /// display index, other seats animate their last card. Returns without animating when the
         /// layout has no such card.
         /// </summary>
-        private void DrawCard (UIGame42PlayerCard cardSpc, int index, Transform oriTrans)
+        private void DrawCard (UIGame42PlayerCard cardScp, int index, Transform oriTrans)
         {
-            UIGame42Card card = this._isMySeat == true ? cardSpc.GetTargetCard (index) : cardSpc.GetLastCard ();
+            UIGame42Card card = this._isMySeat == true ? cardScp.GetTargetCard (index) : cardScp.GetLastCard ();
             if (card == null) return;
             // The card is moved under the source transform only to take its pose there, then put
             // back under its own slot parent. It keeps the world position it had at the source, so
@@ -1985,8 +1985,8 @@ namespace Game42
             _flycardTwLst.Add (card.transform.DOScale(Vector3.one, 0.12f).OnComplete(() =>
             {
                 this.UpdateCardNum (index + 1);
-                cardSpc.InitHideCards ();
-                cardSpc.UpdatePos (index + 1);
+                cardScp.InitHideCards ();
+                cardScp.UpdatePos (index + 1);
             }));
         }
 
@@ -1994,7 +1994,7 @@ namespace Game42
         /// Clearing the field lets WaitFlyChips fall back to a single frame once the flight is
         /// over.
         /// </summary>
-        private void FlyToChipsLackTable ()
+        private void OnFlyChipsComplete ()
         {
             if (this.m_UIScpH != null)
             {

@@ -923,17 +923,17 @@ namespace Game42
         }
 
         /// <summary>
-        /// Same as IsMySeat: isShow means the own seat.
+        /// Same as IsMySeat.
         /// </summary>
-        internal void ApplyMySeatLayout(bool isShow)
+        internal void ApplyMySeatLayout(bool isMySeat)
         {
             if (m_NicknameTxt != null)
             {
-                m_NicknameTxt.gameObject.SetActive(!isShow);
+                m_NicknameTxt.gameObject.SetActive(!isMySeat);
             }
             if (m_ChipsRootRtf != null)
             {
-                m_ChipsRootRtf.anchoredPosition = new Vector2(6, isShow ? -69 : -92);
+                m_ChipsRootRtf.anchoredPosition = new Vector2(6, isMySeat ? -69 : -92);
             }
         }
 
